@@ -1,0 +1,29 @@
+using UnityEngine;
+
+class NPC : MonoBehaviour
+{
+    public string DIALOG_SHOWN = "DIALOG_SHOWN_";
+    public float timeBeforeDialogShows;
+    public bool onlyShowFirstTime = true;
+    public Conversation conversation;
+    public GameObject dialog;
+    public int DIALOG_ID = 1;
+
+    // Start is called before the first frame update
+    public void Start()
+    {
+        // The flag is written when the dialog is scheduled, so leaving before the delay ends still
+        // marks it shown. onlyShowFirstTime is not consulted.
+        if (PlayerPrefs.GetInt(DIALOG_SHOWN + DIALOG_ID, 0) == 0)
+        {
+            Invoke("ShowDialog", timeBeforeDialogShows);
+            PlayerPrefs.SetInt(DIALOG_SHOWN + DIALOG_ID, 1);
+        }
+    }
+
+    public void ShowDialog()
+    {
+        dialog.SetActive(true);
+        conversation.ShowNextMessage();
+    }
+}
