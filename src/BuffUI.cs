@@ -103,11 +103,11 @@ public class BuffUI : MonoBehaviour
     {
         // Removes the buff from the character before the list entry goes, then refreshes the
         // derived stats.
-        holders[idToRemove].RemoveFromCharacter();
+        holders[idToRemove].RemoveFromCharacter(self);
         Destroy(holders[idToRemove].holder);
         holders.RemoveAt(idToRemove);
 
-        Locator.GetPlayerCharacterData().UpdateData();
+        self.UpdateData();
     }
 
     /// <summary>
@@ -142,9 +142,9 @@ public class BuffUI : MonoBehaviour
             bbi.SetBuffIcon(buff.image);
         }
 
-        public void RemoveFromCharacter()
+        public void RemoveFromCharacter(CharacterData character)
         {
-            Locator.GetPlayerCharacterData().RemoveBuff(this.buff);
+            character.RemoveBuff(this.buff);
         }
     }
 }

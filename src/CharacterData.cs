@@ -188,16 +188,16 @@ public class CharacterData : MonoBehaviour
     }
 
     /// <summary>
-    /// The player's data is refreshed rather than this instance, so buffs added to an enemy still
-    /// recompute the hero's stats.
+    /// The buff shows in this character's own grid and its stats are refreshed at once, so a boss
+    /// buff lands on the boss and runs out there.
     /// </summary>
     public void AddBuff(Buff buff)
     {
-        Locator.GetPlayerBuffUI().AddBuffToUI(buff);
+        GetComponent<BuffUI>().AddBuffToUI(buff);
         buffs.Add(buff);
         buff.Run();
         buffCount = buffs.Count;
-        Locator.GetPlayerCharacterData().UpdateData();
+        UpdateData();
     }
 
     public void RemoveBuff(Buff buff)

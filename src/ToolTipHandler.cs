@@ -45,7 +45,7 @@ public class ToolTipHandler : MonoBehaviour
 
 	private void UpdateItemInfo()
 	{
-		
+		PrepareTooltip(itemSelected);
 	}
 
 	/// <summary>

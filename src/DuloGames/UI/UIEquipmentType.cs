@@ -10,13 +10,13 @@ namespace DuloGames.UI
 		/// Values are explicit so saved slots keep their meaning if members are reordered.
 		/// </summary>
 		None			= 0,
-		Weapon_MainHand = 1,
-		Weapon_OffHand 	= 2,
-		Head			= 3,
-		Chest			= 4,
-		Back			= 5,
+		Weapon			= 1,
+		Shield			= 2,
+		Helm			= 3,
+		Armor			= 4,
+		Cloak			= 5,
 		Gloves			= 6,
-		Boots			= 7,
+		Leg				= 7,
 		Finger			= 8
 	}
 }
