@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Text;
 using DuloGames.UI;
-using Stubs.Leaderboard;
 using UnityEngine;
 using UnityEngine.UI;
 
