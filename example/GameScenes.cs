@@ -395,6 +395,7 @@ public static class GameScenes
         data.baseDamage = damage;
         data.baseAttackSpeed = 2;
         data.baseArmor = 2;
+        data.baseXp = 60;
         enemy.AddComponent<AutoAttack>();
         EngineHost.MakePrefab(enemy);
         return enemy;

@@ -29,7 +29,15 @@ public static class Program
                     continue;
                 }
                 Console.WriteLine("> " + line);
-                Console.WriteLine(Commands.Run(line));
+                try
+                {
+                    Console.WriteLine(Commands.Run(line));
+                }
+                catch (Exception e)
+                {
+                    // As in the engine, a failing handler is logged and the game goes on.
+                    Debug.LogException(e);
+                }
             }
         }
         return 0;
@@ -84,8 +92,21 @@ public static class Commands
         return Status();
     }
 
+    /// <summary>
+    /// Clicks a button that a player could click now: shown, interactable, and not inside a
+    /// closed window.
+    /// </summary>
     static void Click(Button button)
     {
+        for (Transform parent = button.transform; parent != null; parent = parent.parent)
+        {
+            UIWindow window = parent.GetComponent<UIWindow>();
+            if (window != null && !window.IsOpen)
+            {
+                button = null;
+                break;
+            }
+        }
         if (button == null || !button.gameObject.activeInHierarchy || !button.interactable)
         {
             Console.WriteLine("(that button is not there now)");

@@ -46,26 +46,6 @@ public static class EquipmentUtil
 
     public static string getDescriptiveItemType(UIEquipmentType type)
     {
-        switch (type)
-        {
-            case UIEquipmentType.Weapon:
-                return "Weapon";
-            case UIEquipmentType.Shield:
-                return "Shield";
-            case UIEquipmentType.Helm:
-                return "Helm";
-            case UIEquipmentType.Armor:
-                return "Armor";
-            case UIEquipmentType.Cloak:
-                return "Cloak";
-            case UIEquipmentType.Gloves:
-                return "Gloves";
-            case UIEquipmentType.Leg:
-                return "Legs";
-            case UIEquipmentType.Finger:
-                return "Ring";
-            default:
-                return "";
-        }
+        return type.ToString();
     }
 }

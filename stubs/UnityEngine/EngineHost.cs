@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     /// <summary>
     /// The host's entry. A frame (Step) runs: a pending scene load, Start for behaviours not yet
-    /// started, Update, 2D physics and triggers, due invokes, due coroutines, end-of-frame
+    /// started, 2D physics and triggers (before Update, as in Unity), Update, due invokes, due coroutines, end-of-frame
     /// coroutines, the destroy queue. An exception in a script message is logged, as in Unity.
     /// </summary>
     public static class EngineHost
@@ -104,6 +104,7 @@ namespace UnityEngine
                 (keysDown, s_KeysNext) = (s_KeysNext, keysDown);
                 RunSceneLoads();
                 RunStarts();
+                Physics2D.Simulate(Time.deltaTime);
                 foreach (MonoBehaviour b in Behaviours())
                 {
                     if (b.started && !b.destroyed && b.isActiveAndEnabled)
@@ -111,7 +112,6 @@ namespace UnityEngine
                         Send(b, "Update");
                     }
                 }
-                Physics2D.Simulate(Time.deltaTime);
                 RunInvokes();
                 RunCoroutines(false);
                 inEndOfFrame = true;

@@ -39,7 +39,10 @@ namespace DuloGames.UI
         public float Cooldown;
         public float CastTime;
         public float PowerCost;
-        public float StatMulti;
+        /// <summary>
+        /// Base of the stat scaling in Spell.GetValueByRankAndScaling; 1 leaves the value as it is.
+        /// </summary>
+        public float StatMulti = 1f;
         /// <summary>
         /// Base effect; for the Potion it is the number of potions left.
         /// </summary>

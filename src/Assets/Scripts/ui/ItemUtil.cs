@@ -58,15 +58,7 @@ namespace Assets.Scripts.ui
             switch (item.EquipType)
             {
                 case UIEquipmentType.Weapon:
-                    // A weapon is worn with its trail sprite of the same name, so only those count.
-                    entries = new List<SpriteGroupEntry>();
-                    foreach (SpriteGroupEntry entry in collection.MeleeWeapon1H)
-                    {
-                        if (collection.MeleeWeaponTrail1H.Exists(t => t.Name == entry.Name))
-                        {
-                            entries.Add(entry);
-                        }
-                    }
+                    entries = collection.MeleeWeapon1H;
                     break;
                 case UIEquipmentType.Shield:
                     entries = collection.Shield;
