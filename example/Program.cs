@@ -94,14 +94,15 @@ public static class Commands
 
     /// <summary>
     /// Clicks a button that a player could click now: shown, interactable, and not inside a
-    /// closed window.
+    /// closed window or a disabled canvas.
     /// </summary>
     static void Click(Button button)
     {
         for (Transform parent = button.transform; parent != null; parent = parent.parent)
         {
             UIWindow window = parent.GetComponent<UIWindow>();
-            if (window != null && !window.IsOpen)
+            Canvas canvas = parent.GetComponent<Canvas>();
+            if ((window != null && !window.IsOpen) || (canvas != null && !canvas.enabled))
             {
                 button = null;
                 break;

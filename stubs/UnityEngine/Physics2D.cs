@@ -99,7 +99,7 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// The physics step run each frame after Update (not while scaled time stands still): bodies
+    /// The physics step run each frame before Update (not while scaled time stands still): bodies
     /// fall and move; a body's solid collider coming down onto a static solid collider lands on
     /// top of it. Trigger pairs get OnTriggerEnter2D on the first overlapping frame,
     /// OnTriggerStay2D on every overlapping frame and OnTriggerExit2D when they part or one is
