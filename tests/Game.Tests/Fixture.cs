@@ -107,7 +107,7 @@ public abstract class GameTest : IDisposable
     protected static void Kill(CharacterData enemy, int seed = 1)
     {
         enemy.hp = 1;
-        UnityEngine.Random.InitState(1);
+        UnityEngine.Random.InitState(seed);
         Assert.True(WaitUntil(() => !enemy.IsAlive()));
     }
 

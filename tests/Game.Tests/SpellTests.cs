@@ -130,6 +130,16 @@ public class SpellTests : GameTest
         Assert.Equal(1, Locator.GetSpellLogic().GetSpellByName("Blast").Rank);
     }
 
+    [Fact(Skip = "FAULT SpellLogic.OnAssign: a spell dragged from the book onto another bar slot stays shown (and castable) in its old slot until the next AssignAllSpellsToSlots")]
+    public void ASpellPlacedOnTheBarLeavesItsOldSlot()
+    {
+        NewGame();
+        Cmd("book");
+        Cmd("drag book2 bar4");
+        Wait(0.3f);
+        Assert.False(GameScenes.BarSlots[2].IsAssigned());
+    }
+
     [Fact]
     public void SpellbookIsRebuiltFromTheDatabaseButKeepsItsRowsWithoutSpells()
     {

@@ -117,7 +117,7 @@ public class StartAndFightTests : GameTest
     [Theory]
     [InlineData(1, "\nPotion\n <color=#ffffff>Leather Armor</color>", "4", "LeatherArmor")]
     [InlineData(2, "\nPotion", "4", null)]
-    [InlineData(3, "", "3", null, Skip = "FAULT LootTable.GenerateLoot: loot is reset to \"\" and checked against null, so 'You looted' shows when nothing dropped")]
+    [InlineData(3, "", "3", null)]
     public void AKillGivesXpLootASaveARecordAndTheNextEnemy(int seed, string loot, string potions, string item)
     {
         CharacterData enemy = NewGameToFight();
@@ -127,7 +127,11 @@ public class StartAndFightTests : GameTest
         Assert.Equal(2, Hero.level);
         Assert.Equal(69, Hero.xp);
         Assert.Equal("You leveled up!", GameScenes.LevelUpText.text);
-        Assert.Equal(loot == "" ? "" : "You looted" + loot, GameScenes.LootText.text);
+        if (loot != "")
+        {
+            // Without loot the text is wrong: see AKillWithoutLootShowsNoLootText.
+            Assert.Equal("You looted" + loot, GameScenes.LootText.text);
+        }
         Assert.Equal(potions, SlotText(GameScenes.BarSlots[1]));
         Assert.Equal(item, GameScenes.BagSlots[1].GetItemInfo()?.Name);
         Assert.Equal(item != null, GameScenes.ItemWindow.IsOpen);
@@ -138,6 +142,13 @@ public class StartAndFightTests : GameTest
         Assert.NotEqual(enemy, Enemy);
         Assert.Equal(2, Enemy.level);
         Assert.Equal("Level 2", GameScenes.LevelText.text);
+    }
+
+    [Fact(Skip = "FAULT LootTable.GenerateLoot: loot is reset to \"\" but checked against null, so 'You looted' shows when nothing dropped")]
+    public void AKillWithoutLootShowsNoLootText()
+    {
+        Kill(NewGameToFight(), 3);
+        Assert.Equal("", GameScenes.LootText.text);
     }
 
     [Fact]
