@@ -10,7 +10,6 @@ public class AutoAttack : MonoBehaviour
 {
     private CharacterData self;
     private CharacterData target;
-    private bool swinging;
     private float lastSwingTime;
 
     void Start()
@@ -20,34 +19,19 @@ public class AutoAttack : MonoBehaviour
 
     void Update()
     {
-        if (self == null || !self.IsAlive() || !self.isInPosition)
+        // attack_speed is read each frame so haste buffs take effect at once.
+        if (!self.IsAlive() || !self.isInPosition || Time.time - lastSwingTime < self.attack_speed)
         {
-            swinging = false;
             return;
         }
 
-        // A destroyed target compares equal to null, so a removed enemy is dropped here too.
+        // The target is picked at the swing; a destroyed one compares equal to null.
         if (target == null || !target.IsAlive())
         {
             target = FindTarget();
         }
 
-        if (target == null)
-        {
-            swinging = false;
-            return;
-        }
-
-        if (!swinging)
-        {
-            // The first swing comes one full interval after a target is found.
-            swinging = true;
-            lastSwingTime = Time.time;
-            return;
-        }
-
-        // attack_speed is read each frame so haste buffs take effect at once.
-        if (Time.time - lastSwingTime >= self.attack_speed)
+        if (target != null)
         {
             lastSwingTime = Time.time;
             Swing();

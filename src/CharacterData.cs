@@ -183,6 +183,7 @@ public class CharacterData : MonoBehaviour
 
     private void LevelUpEffect()
     {
+        UpdateData();
         Locator.GetPlayerAudio().PlayLevelUpAudio();
         Locator.GetUIHandler().SetLevelUpText("You leveled up!");
     }

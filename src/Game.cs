@@ -107,6 +107,8 @@ public class Game : MonoBehaviour
         // holds at reset time.
         PlayerPrefs.SetInt(Game.HIGHEST_LEVEL, level);
         PlayerPrefs.SetInt(Game.TUTORIAL_SPELL, 0);
+        // A reset game has its three lives; the regrowth timer starts now.
+        Locator.GetLifeLogic().SetLastTimeLifeWasAdded(DeviceUtil.GetEpochTimeInSeconds());
         Locator.GetPlayerCharacterData().UpdateData();
 
         // Set after UpdateData so hp matches the maxHp that call has just worked out.
@@ -221,6 +223,13 @@ public class Game : MonoBehaviour
             // Raised before the prefab is picked, so the level-divisible-by-ten boss check sees
             // the new level.
             level++;
+            // Every tenth level is a boss fight, with its own music.
+            int state = level % 10 == 0 ? Game.BOSS : Game.FIGHT;
+            if (state != STATE)
+            {
+                STATE = state;
+                Locator.GetBackgroundAudio().PlayNewTrack();
+            }
             GameObject spawnedEnemy = Instantiate(GetRandomEnemyPrefab(), spawnLocation.transform.position, Quaternion.identity);
             spawnedEnemy.GetComponent<CharacterMovement>().SetTargetPosition(enemyFightLocation);
         }
@@ -306,6 +315,7 @@ public class Game : MonoBehaviour
         Debug.Log("Selling item : " + m_ItemInfo.Name);
         Locator.GetPlayerCharacterData().AddGold(m_ItemInfo.SellValue);
         Locator.GetInventory().DeleteItem(m_ItemInfo);
+        Locator.GetPlayerCharacterData().Save(true);
     }
 
     public void SavePlayerName(string name)

@@ -77,8 +77,8 @@ class LootTable
     /// </summary>
     public static void GenerateLoot(CharacterData enemyData){
         
-        // Reset after each loot run through
-        loot = "";
+        // Reset after each loot run through, so a kill without a drop shows no loot text
+        loot = null;
 
         // 30% chance of a potion, and only while the player has fewer than 10.
         if(Random.Range(0,100) >= 70 && Locator.GetSpellLogic().GetSpellByName("Potion").Value < 10f){

@@ -48,6 +48,7 @@ internal class Potion : Spell
         // Decrements the shared database entry by ID, not this instance's copy, so the slot
         // display sees the new count after UpdateSlotsInfo.
         UISpellDatabase.Instance.GetByID(GetSpell().ID).Value--;
+        Locator.GetPlayerCharacterData().Save(true);
         Locator.GetSpellLogic().UpdateSlotsInfo();
     }
 }

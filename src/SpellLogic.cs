@@ -211,6 +211,7 @@ public class SpellLogic : MonoBehaviour
         // can pay.
         Locator.GetPlayerCharacterData().RemoveGold(Math.Round(CalculationUtil.GetRankUpCost(spellSlot.GetSpellInfo())));
         UISpellDatabase.Instance.GetByID(spellSlot.GetSpellInfo().ID).Rank++;
+        Locator.GetPlayerCharacterData().Save(true);
 
         // Rebuilding recomputes every cost and re-checks affordability after gold has dropped.
         UpdateSpellBookSlots();

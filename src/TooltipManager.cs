@@ -226,7 +226,7 @@ public class TooltipManager : MonoBehaviour
         
 
         if(newAttributeVariabel > 0 && newAttributeVariabel > currentAttributeVariabel){
-            showStat = ColorWhite(Neutral(newAttributeVariabel))+Desc(nameOfAttribute)+ColorGreen(Brackets(Positive(newAttributeVariabel - currentAttributeVariabel) + attackSymbol));
+            showStat = ColorWhite(Neutral(newAttributeVariabel))+Desc(nameOfAttribute)+ColorGreen(Brackets(Positive(TwoDecimal(newAttributeVariabel - currentAttributeVariabel)) + attackSymbol));
         }else if(currentAttributeVariabel > 0 && newAttributeVariabel < currentAttributeVariabel){
             // DPS differences are rounded again because float subtraction can leave long decimals,
             // for example 5.11 - 4.9.

@@ -29,10 +29,13 @@ public class BossTests : GameTest
         CharacterData boss = Enemy;
         Assert.Equal(10, boss.level);
         Assert.Contains(Game.BossPrefabList, b => boss.name == b.name + "(Clone)");
+        AudioSource music = GameScenes.GameLogic.GetComponent<AudioSource>();
+        Assert.Equal("Boss", music.clip.name);
         Kill(boss);
         Wait(2.1f);
         Assert.Contains(Game.EnemyPrefabList, e => Enemy.name == e.name + "(Clone)");
         Assert.Equal(11, Enemy.level);
+        Assert.StartsWith("Fight", music.clip.name);
     }
 
     [Fact]

@@ -61,8 +61,6 @@ public abstract class GameTest : IDisposable
         GameScenes.LeaderboardUrl = Board.Url;
         GameScenes.Register();
         System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
-        // Keeps the first lives tick from handing out lives for the time since 1970 (see MenuTests.AFirstStartKeepsItsThreeLives).
-        LastLifeSecondsAgo(0);
     }
 
     protected static void LastLifeSecondsAgo(int seconds)

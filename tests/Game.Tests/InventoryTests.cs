@@ -76,7 +76,7 @@ public class InventoryTests : GameTest
         Assert.Equal(new[] { "12", "3", "45" }, new[] { GameScenes.GoldText.text, GameScenes.SilverText.text, GameScenes.CopperText.text });
     }
 
-    [Fact(Skip = "FAULT Game.Sell: the gold is saved (AddGold) but the item database is not, so a sold item is back after a restart")]
+    [Fact]
     public void ASoldItemStaysSoldAfterARestart()
     {
         StartGame();

@@ -90,10 +90,9 @@ public class MenuTests : GameTest
         Assert.InRange(PlayerPrefs.GetInt("SaveSlot_1_last_time_life_added"), last - 2, last + 2);
     }
 
-    [Fact(Skip = "FAULT LifeLogic: with no saved last-life time (a first start) the first tick counts the lives grown since 1970 and fills them to 10; Game.ResetData could SetLastTimeLifeWasAdded(now)")]
+    [Fact]
     public void AFirstStartKeepsItsThreeLives()
     {
-        PlayerPrefs.DeleteKey("SaveSlot_1_last_time_life_added");
         StartGame();
         Wait(1.5f);
         Assert.Equal(3, Hero.lives);
@@ -121,16 +120,6 @@ public class MenuTests : GameTest
         Cmd("new");
         Assert.StartsWith("Fight", Music().clip.name);
         Assert.True(Music().isPlaying);
-    }
-
-    [Fact(Skip = "FAULT Game: nothing sets STATE to Game.BOSS (SpawnEnemy could, then PlayNewTrack), so the boss tracks never play")]
-    public void ABossFightPlaysABossTrack()
-    {
-        StartGame();
-        Game.testEnemy = Game.BossPrefabList[0];
-        Cmd("new");
-        Wait(3.1f);
-        Assert.Equal("Boss", GameScenes.GameLogic.GetComponent<AudioSource>().clip.name);
     }
 
     [Fact]

@@ -86,7 +86,7 @@ public class RuleTests : GameTest
         Assert.Equal(129, Hero.xp);
     }
 
-    [Fact(Skip = "FAULT CharacterData.CalculateXp: a level-up does not call UpdateData, so max hp and damage keep the old level until the next fight")]
+    [Fact]
     public void ALevelUpRaisesMaxHpAtOnce()
     {
         StartGame();
@@ -159,7 +159,7 @@ public class RuleTests : GameTest
 
     [Theory]
     [InlineData(6, "<color=#d9d7d7>3.61</color> Dps<color=#c40c31> (-1.39)</color>")]
-    [InlineData(9, "<color=#d9d7d7>5.42</color> Dps<color=#009e47> (+0.42)</color>", Skip = "FAULT TooltipManager.AddStat1: a DPS gain is not rounded again like a loss, so it shows (+0.42000008)")]
+    [InlineData(9, "<color=#d9d7d7>5.42</color> Dps<color=#009e47> (+0.42)</color>")]
     public void TooltipShowsAttackSpeedAndTheDpsDifference(int damage, string line)
     {
         StartGame();

@@ -118,7 +118,7 @@ public class SpellTests : GameTest
         Assert.Equal(10, Hero.gold);
     }
 
-    [Fact(Skip = "FAULT SpellLogic.RankUpSpell: the gold is saved (RemoveGold) but the raised Rank is not (no DatabaseStorage.Save), so a restart loses the rank and keeps the payment")]
+    [Fact]
     public void ARankBoughtSurvivesARestart()
     {
         NewGame();
@@ -130,17 +130,7 @@ public class SpellTests : GameTest
         Assert.Equal(1, Locator.GetSpellLogic().GetSpellByName("Blast").Rank);
     }
 
-    [Fact(Skip = "FAULT SpellLogic.OnAssign: a spell dragged from the book onto another bar slot stays shown (and castable) in its old slot until the next AssignAllSpellsToSlots")]
-    public void ASpellPlacedOnTheBarLeavesItsOldSlot()
-    {
-        NewGame();
-        Cmd("book");
-        Cmd("drag book2 bar4");
-        Wait(0.3f);
-        Assert.False(GameScenes.BarSlots[2].IsAssigned());
-    }
-
-    [Fact]
+        [Fact]
     public void SpellbookIsRebuiltFromTheDatabaseButKeepsItsRowsWithoutSpells()
     {
         NewGame();

@@ -144,7 +144,7 @@ public class StartAndFightTests : GameTest
         Assert.Equal("Level 2", GameScenes.LevelText.text);
     }
 
-    [Fact(Skip = "FAULT LootTable.GenerateLoot: loot is reset to \"\" but checked against null, so 'You looted' shows when nothing dropped")]
+    [Fact]
     public void AKillWithoutLootShowsNoLootText()
     {
         Kill(NewGameToFight(), 3);
