@@ -58,17 +58,8 @@ public class AutoAttack : MonoBehaviour
             self.Heal(damage * (self.lifeSteal / 100));
         }
 
-        CharacterAudio characterAudio = GetComponent<CharacterAudio>();
-        if (characterAudio != null)
-        {
-            characterAudio.PlayAttackAudio();
-        }
-
-        CharacterAnimation characterAnimation = GetComponent<CharacterAnimation>();
-        if (characterAnimation != null)
-        {
-            characterAnimation.SpellAnimation("Attack");
-        }
+        GetComponent<CharacterAudio>().PlayAttackAudio();
+        GetComponent<CharacterAnimation>().SpellAnimation("Attack");
     }
 
     private CharacterData FindTarget()
@@ -76,11 +67,7 @@ public class AutoAttack : MonoBehaviour
         if (!self.hero)
         {
             CharacterData player = Locator.GetPlayerCharacterData();
-            if (player != null && player.IsAlive())
-            {
-                return player;
-            }
-            return null;
+            return player != null && player.IsAlive() ? player : null;
         }
 
         // Newest first: GetEnemies lists enemies in the order they were spawned.
