@@ -22,7 +22,6 @@ public static class GameScenes
     public static UIProgressBar LoadingBar;
 
     public static GameObject GameLogic;
-    public static GameObject Player;
     public static Canvas Hud;
     public static Canvas Menu;
     public static Button NewGameButton, ContinueButton, MusicButton, QuitButton, JumpButton, RetryButton, AdButton;
@@ -243,26 +242,26 @@ public static class GameScenes
             game.TogglePause();
         });
 
-        Player = NewCharacter("Player", true, new Vector3(-20, 0.5f, 0));
-        Player.tag = "Player";
-        CharacterData hero = Player.GetComponent<CharacterData>();
+        GameObject player = NewCharacter("Player", true, new Vector3(-20, 0.5f, 0));
+        player.tag = "Player";
+        CharacterData hero = player.GetComponent<CharacterData>();
         hero.baseHp = 100;
         hero.hpLevelMultiplier = 10;
         hero.baseAgility = 10;
         hero.baseStrength = 10;
         hero.baseIntelligence = 10;
-        Rigidbody2D body = Player.AddComponent<Rigidbody2D>();
-        Player.AddComponent<BoxCollider2D>().size = new Vector2(1, 1);
-        GameObject groundCheck = Child("GroundCheck", Player.transform);
+        Rigidbody2D body = player.AddComponent<Rigidbody2D>();
+        player.AddComponent<BoxCollider2D>().size = new Vector2(1, 1);
+        GameObject groundCheck = Child("GroundCheck", player.transform);
         groundCheck.transform.localPosition = new Vector3(0, -0.5f, 0);
         BoxCollider2D feet = groundCheck.AddComponent<BoxCollider2D>();
         feet.size = new Vector2(0.8f, 0.1f);
         feet.isTrigger = true;
         SetField(groundCheck.AddComponent<GroundCheck>(), "groundLayerMask", (LayerMask)(1 << GroundLayer));
-        ShieldEffect shieldEffect = Player.AddComponent<ShieldEffect>();
-        shieldEffect.shield = Child("Shield", Player.transform);
+        ShieldEffect shieldEffect = player.AddComponent<ShieldEffect>();
+        shieldEffect.shield = Child("Shield", player.transform);
         shieldEffect.shield.SetActive(false);
-        Player.AddComponent<AutoAttack>();
+        player.AddComponent<AutoAttack>();
 
         game.EnemyPrefabList = new GameObject[] { NewEnemy("Goblin", 20, 3), NewEnemy("Skeleton", 25, 2.5f) };
         GameObject fireBoss = NewEnemy("FireLord", 60, 4);

@@ -102,12 +102,17 @@ public class BuffUI : MonoBehaviour
     private void RemoveBuff(int idToRemove)
     {
         // Removes the buff from the character before the list entry goes, then refreshes the
-        // derived stats.
+        // derived stats if it was one of the character's own buffs; Burn only shows on the
+        // enemy's grid, and what ArmorChanger set there stays.
+        bool ownBuff = self.GetBuffs().Contains(holders[idToRemove].buff);
         holders[idToRemove].RemoveFromCharacter(self);
         Destroy(holders[idToRemove].holder);
         holders.RemoveAt(idToRemove);
 
-        self.UpdateData();
+        if (ownBuff)
+        {
+            self.UpdateData();
+        }
     }
 
     /// <summary>

@@ -60,6 +60,7 @@ public class Game : MonoBehaviour
         else
         {
             Locator.GetPlayerCharacterData().Load(true);
+            Locator.GetInventory().UpdateGoldInInventory();
         }
 
         Locator.GetInventory().UpdateInventoryWithNewItems();
@@ -223,7 +224,6 @@ public class Game : MonoBehaviour
             // Raised before the prefab is picked, so the level-divisible-by-ten boss check sees
             // the new level.
             level++;
-            // Every tenth level is a boss fight, with its own music.
             int state = level % 10 == 0 ? Game.BOSS : Game.FIGHT;
             if (state != STATE)
             {

@@ -212,6 +212,8 @@ public class SpellLogic : MonoBehaviour
         Locator.GetPlayerCharacterData().RemoveGold(Math.Round(CalculationUtil.GetRankUpCost(spellSlot.GetSpellInfo())));
         UISpellDatabase.Instance.GetByID(spellSlot.GetSpellInfo().ID).Rank++;
         Locator.GetPlayerCharacterData().Save(true);
+        // The action bar holds copies of the spells, so it is refilled to cast at the new rank.
+        AssignAllSpellsToSlots();
 
         // Rebuilding recomputes every cost and re-checks affordability after gold has dropped.
         UpdateSpellBookSlots();

@@ -65,8 +65,8 @@ public class TooltipManager : MonoBehaviour
             Debug.Log("Position at better position bacome free with this move, set that as position instead");
             if(equippedItem != null){
                 equippedItem.Position = positionOldItem;
-                // Both the slot copy and the database entry are written so the refresh below reads
-                // the same position.
+                // equippedItem is the database entry itself, which the slots also hold, so both
+                // writes reach the same item and the refresh below reads this position.
                 UIItemDatabase.Instance.GetByID(equippedItem.ID).Position = positionOldItem;
             }
         }

@@ -5,12 +5,12 @@ using UnityEngine;
 namespace DuloGames.UI
 {
     /// <summary>
-    /// Cooldowns are kept per spell ID in one table on the scaled Time.time (start, end), so a slot
+    /// Cooldowns are kept per spell ID in one table of end times on the scaled Time.time, so a slot
     /// refilled with a spell that is still cooling down shows the rest of it.
     /// </summary>
     public class UISlotCooldown : MonoBehaviour
     {
-        private static readonly Dictionary<int, (float Start, float End)> s_Cooldowns = new Dictionary<int, (float Start, float End)>();
+        private static readonly Dictionary<int, float> s_Cooldowns = new Dictionary<int, float>();
 
         private int CurrentSpellId
         {
@@ -32,7 +32,7 @@ namespace DuloGames.UI
 
         public void StartCooldown(int spellId, float duration)
         {
-            s_Cooldowns[spellId] = (Time.time, Time.time + duration);
+            s_Cooldowns[spellId] = Time.time + duration;
         }
 
         /// <summary>
@@ -51,17 +51,14 @@ namespace DuloGames.UI
             Running(CurrentSpellId);
         }
 
-        /// <summary>
-        /// An entry that starts after the current time is stale (the clock was reset) and dropped.
-        /// </summary>
         private static bool Running(int spellId)
         {
-            (float Start, float End) span;
-            if (!s_Cooldowns.TryGetValue(spellId, out span))
+            float end;
+            if (!s_Cooldowns.TryGetValue(spellId, out end))
             {
                 return false;
             }
-            if (span.Start > Time.time || Time.time >= span.End)
+            if (Time.time >= end)
             {
                 s_Cooldowns.Remove(spellId);
                 return false;

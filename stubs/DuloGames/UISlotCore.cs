@@ -1,21 +1,19 @@
 // Stand-in for the DuloGames UI kit's slot base: what the spell, item and equip slots share.
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
 
 namespace DuloGames.UI
 {
     /// <summary>
-    /// Holds a copy of the info it is given, raises onClick when clicked, and keeps a list of
-    /// the slots of its kind that are in the scene. onAssign is raised by the drop entries only.
+    /// Holds the info it is given, raises onClick when clicked, and keeps a list of the slots of
+    /// its kind that are in the scene. onAssign is raised by the drop entries only.
     /// </summary>
     public abstract class UISlotCore<TSlot, TInfo> : MonoBehaviour
         where TSlot : UISlotCore<TSlot, TInfo>
         where TInfo : class
     {
         private static readonly List<TSlot> s_Slots = new List<TSlot>();
-        private static readonly MethodInfo s_Clone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
         [System.Serializable]
         public class SlotEvent : UnityEvent<TSlot> { }
@@ -48,18 +46,13 @@ namespace DuloGames.UI
         }
 
         /// <summary>
-        /// Stores a shallow copy of info; null empties the slot.
+        /// Stores info itself, so the slot shows what the game later changes in it; null empties
+        /// the slot.
         /// </summary>
         protected bool Store(TInfo info)
         {
-            if (info == null)
-            {
-                Unassign();
-                return false;
-            }
-
-            m_Info = (TInfo)s_Clone.Invoke(info, null);
-            return true;
+            m_Info = info;
+            return info != null;
         }
 
         public void Unassign()

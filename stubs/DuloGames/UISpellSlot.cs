@@ -1,5 +1,6 @@
 // Stand-in for the DuloGames UI kit's spell slot: an action-bar or spellbook slot holding a spell.
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 namespace DuloGames.UI
@@ -12,6 +13,8 @@ namespace DuloGames.UI
         /// A spellbook slot keeps its spell when dragged from and takes no drops.
         /// </summary>
         public bool isSpellbookSlot;
+
+        private static readonly MethodInfo s_Clone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
         private UISlotCooldown m_Cooldown;
 
@@ -45,9 +48,13 @@ namespace DuloGames.UI
             return m_Info;
         }
 
+        /// <summary>
+        /// Keeps a copy: a cast sets up the info it is handed (Potion sets its Value to 3), and
+        /// that must not reach the spell database, whose entry the game changes by ID.
+        /// </summary>
         public bool Assign(UISpellInfo spellInfo)
         {
-            return Store(spellInfo);
+            return Store(spellInfo == null ? null : (UISpellInfo)s_Clone.Invoke(spellInfo, null));
         }
 
         /// <summary>

@@ -13,19 +13,6 @@ namespace DuloGames.UI
         public static string Title { get; private set; }
         public static readonly List<string> Lines = new List<string>();
 
-        /// <summary>
-        /// The title and the lines, one per row.
-        /// </summary>
-        public static string Text
-        {
-            get
-            {
-                List<string> rows = new List<string> { Title ?? "" };
-                rows.AddRange(Lines);
-                return string.Join("\n", rows);
-            }
-        }
-
         public static void SetWidth(float width)
         {
             Width = width;

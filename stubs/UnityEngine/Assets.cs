@@ -71,40 +71,33 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Plays nothing, but keeps what it was asked to play. isPlaying is true from Play until Stop
-    /// or until the clip's length has passed (unscaled time).
+    /// Plays nothing. isPlaying is true from Play until Stop or until the clip's length has passed
+    /// (unscaled time).
     /// </summary>
     public class AudioSource : Behaviour
     {
         [NonSerialized] private bool m_Playing;
         [NonSerialized] private float m_Started;
 
-        /// <summary>
-        /// Stand-in only: every clip played, by Play and PlayOneShot, oldest first.
-        /// </summary>
-        public readonly List<AudioClip> Played = new List<AudioClip>();
-
         public AudioClip clip { get; set; }
 
-        /// <summary>
-        /// Stand-in only: the clip played last, or null.
-        /// </summary>
-        public AudioClip LastPlayed => Played.Count > 0 ? Played[Played.Count - 1] : null;
-
-        public bool isPlaying => m_Playing && clip != null && Time.unscaledTime - m_Started < clip.length;
+        public bool isPlaying => m_Playing && clip != null && Time.realtimeSinceStartup - m_Started < clip.length;
 
         public void Play()
         {
             m_Playing = true;
-            m_Started = Time.unscaledTime;
-            Played.Add(clip);
+            m_Started = Time.realtimeSinceStartup;
         }
 
         public void Stop() => m_Playing = false;
 
-        public void PlayOneShot(AudioClip clip) => Played.Add(clip);
+        public void PlayOneShot(AudioClip clip)
+        {
+        }
 
-        public void PlayOneShot(AudioClip clip, float volumeScale) => Played.Add(clip);
+        public void PlayOneShot(AudioClip clip, float volumeScale)
+        {
+        }
     }
 
     /// <summary>

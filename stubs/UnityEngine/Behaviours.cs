@@ -10,30 +10,13 @@ namespace UnityEngine
     /// </summary>
     public class Behaviour : Component
     {
-        private bool m_Enabled = true;
+        public bool enabled { get; set; } = true;
 
-        public bool enabled
-        {
-            get => m_Enabled;
-            set
-            {
-                if (m_Enabled != value)
-                {
-                    m_Enabled = value;
-                    if (awoken && !destroyed && gameObject.inScene && gameObject.activeInHierarchy)
-                    {
-                        EngineHost.Send(this, value ? "OnEnable" : "OnDisable");
-                    }
-                }
-            }
-        }
-
-        public bool isActiveAndEnabled => m_Enabled && gameObject.activeInHierarchy;
+        public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
     }
 
     /// <summary>
-    /// A script. Its messages (Awake, OnEnable, Start, Update, OnDisable, OnDestroy,
-    /// OnTrigger*2D) are found by name, private ones included. Invokes keep running while the
+    /// A script. Its messages (Awake, Start, Update, OnTrigger*2D) are found by name, private ones included. Invokes keep running while the
     /// object is inactive, coroutines stop when it is deactivated; both end when it is destroyed.
     /// </summary>
     public class MonoBehaviour : Behaviour
@@ -44,8 +27,6 @@ namespace UnityEngine
 
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
             EngineHost.AddInvoke(this, methodName, time, repeatRate);
-
-        public void CancelInvoke() => EngineHost.invokes.RemoveAll(i => ReferenceEquals(i.owner, this));
 
         public void CancelInvoke(string methodName) =>
             EngineHost.invokes.RemoveAll(i => ReferenceEquals(i.owner, this) && i.name == methodName);
@@ -96,13 +77,13 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// A running routine. Yields: null (next frame), WaitForSeconds, WaitForEndOfFrame or a
-    /// nested IEnumerator (run to its end first). An exception ends it and is logged.
+    /// A running routine. Yields: null (next frame), WaitForSeconds or WaitForEndOfFrame. An
+    /// exception ends it and is logged.
     /// </summary>
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        private readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        private readonly IEnumerator routine;
         private object waitingFor;
         private double until;
         private int resumeFrame;
@@ -111,7 +92,7 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            stack.Push(routine);
+            this.routine = routine;
         }
 
         internal bool Ready(bool endOfFrame) =>
@@ -120,46 +101,28 @@ namespace UnityEngine
 
         internal void Advance()
         {
-            while (!done)
+            try
             {
-                if (stack.Count == 0)
-                {
-                    done = true;
-                    return;
-                }
-                IEnumerator top = stack.Peek();
-                bool more;
-                try
-                {
-                    more = top.MoveNext();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                    done = true;
-                    return;
-                }
-                if (!more)
-                {
-                    stack.Pop();
-                    continue;
-                }
-                waitingFor = top.Current;
-                if (waitingFor is IEnumerator nested)
-                {
-                    stack.Push(nested);
-                    continue;
-                }
-                resumeFrame = Time.frameCount + 1;
-                if (waitingFor is WaitForSeconds wait)
-                {
-                    until = Time.now + wait.seconds;
-                }
-                else if (waitingFor is WaitForEndOfFrame && EngineHost.inFrame && !EngineHost.inEndOfFrame)
-                {
-                    resumeFrame = Time.frameCount;
-                }
+                done = !routine.MoveNext();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                done = true;
+            }
+            if (done)
+            {
                 return;
+            }
+            waitingFor = routine.Current;
+            resumeFrame = Time.frameCount + 1;
+            if (waitingFor is WaitForSeconds wait)
+            {
+                until = Time.now + wait.seconds;
+            }
+            else if (waitingFor is WaitForEndOfFrame && EngineHost.inFrame && !EngineHost.inEndOfFrame)
+            {
+                resumeFrame = Time.frameCount;
             }
         }
     }

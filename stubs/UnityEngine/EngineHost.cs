@@ -231,16 +231,9 @@ namespace UnityEngine
             }
         }
 
-        internal static void WakeComponent(Component c)
-        {
-            c.awoken = true;
-            Send(c, "Awake");
-            if (c is Behaviour b && b.enabled && !c.destroyed && c.gameObject.activeInHierarchy)
-            {
-                Send(c, "OnEnable");
-            }
-        }
-
+        /// <summary>
+        /// Awake for the components not yet awoken, once the object is active in the scene.
+        /// </summary>
         internal static void Wake(GameObject go)
         {
             if (!go.destroyed && go.inScene && go.activeInHierarchy)
@@ -249,14 +242,15 @@ namespace UnityEngine
                 {
                     if (!c.awoken)
                     {
-                        WakeComponent(c);
+                        c.awoken = true;
+                        Send(c, "Awake");
                     }
                 }
             }
         }
 
         /// <summary>
-        /// Runs change (activation or parenting), then Awake/OnEnable or OnDisable (and stopping
+        /// Runs change (activation or parenting), then Awake (or, on deactivation, the stop of the
         /// coroutines) for the objects under root whose activeInHierarchy changed.
         /// </summary>
         internal static void ChangeHierarchy(GameObject root, Action change)
@@ -272,23 +266,13 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                foreach (Component c in go.components.ToArray())
+                if (now && deferAwake == 0)
                 {
-                    if (now && !c.awoken)
-                    {
-                        if (deferAwake == 0)
-                        {
-                            WakeComponent(c);
-                        }
-                    }
-                    else if (c is Behaviour b && b.awoken && b.enabled)
-                    {
-                        Send(b, now ? "OnEnable" : "OnDisable");
-                    }
-                    if (!now)
-                    {
-                        (c as MonoBehaviour)?.StopAllCoroutines();
-                    }
+                    Wake(go);
+                }
+                else if (!now)
+                {
+                    go.components.OfType<MonoBehaviour>().ToList().ForEach(b => b.StopAllCoroutines());
                 }
             }
         }
@@ -312,14 +296,12 @@ namespace UnityEngine
                     loads.Remove(op);
                     LoadScene(op.sceneName);
                     op.progress = 1f;
-                    op.isDone = true;
                 }
             }
         }
 
         /// <summary>
-        /// Objects made during a Start get theirs in the same frame; an IEnumerator Start runs as a
-        /// coroutine.
+        /// Objects made during a Start get theirs in the same frame.
         /// </summary>
         private static void RunStarts()
         {
@@ -331,10 +313,7 @@ namespace UnityEngine
                     if (!b.started && b.awoken && !b.destroyed && b.isActiveAndEnabled)
                     {
                         b.started = any = true;
-                        if (Send(b, "Start") is IEnumerator routine)
-                        {
-                            b.StartCoroutine(routine);
-                        }
+                        Send(b, "Start");
                     }
                 }
             }
@@ -430,7 +409,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// OnDisable and OnDestroy for the object and everything under it, which then equal null.
+        /// The object and everything under it then equal null.
         /// </summary>
         internal static void DestroyNow(Object obj)
         {
@@ -441,7 +420,7 @@ namespace UnityEngine
             if (obj is GameObject root)
             {
                 List<GameObject> all = Subtree(root);
-                all.SelectMany(g => g.components).ToList().ForEach(Retire);
+                all.SelectMany(g => g.components).ToList().ForEach(x => x.destroyed = true);
                 all.ForEach(g => g.destroyed = true);
                 root.transform.Detach();
                 sceneObjects.RemoveAll(g => g.destroyed);
@@ -452,26 +431,13 @@ namespace UnityEngine
             }
             else if (obj is Component c)
             {
-                Retire(c);
+                c.destroyed = true;
                 c.gameObject.components.RemoveAll(x => ReferenceEquals(x, c));
             }
             else
             {
                 obj.destroyed = true;
             }
-        }
-
-        private static void Retire(Component c)
-        {
-            if (c.awoken && c.gameObject.inScene)
-            {
-                if (c is Behaviour b && b.enabled && c.gameObject.activeInHierarchy)
-                {
-                    Send(c, "OnDisable");
-                }
-                Send(c, "OnDestroy");
-            }
-            c.destroyed = true;
         }
     }
 }

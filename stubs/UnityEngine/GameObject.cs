@@ -47,8 +47,8 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
         /// <summary>
-        /// Awake (and OnEnable) run at once when the object is active in the scene, except during
-        /// a scene build, which runs them when it returns.
+        /// Awake runs at once when the object is active in the scene, except during a scene build,
+        /// which runs it when it returns.
         /// </summary>
         public Component AddComponent(Type componentType)
         {
@@ -57,7 +57,7 @@ namespace UnityEngine
             components.Add(c);
             if (EngineHost.deferAwake == 0 && inScene && activeInHierarchy)
             {
-                EngineHost.WakeComponent(c);
+                EngineHost.Wake(this);
             }
             return c;
         }
@@ -193,10 +193,6 @@ namespace UnityEngine
         public Transform parent => m_Parent;
 
         public int childCount => children.Count;
-
-        public Transform GetChild(int index) => children[index];
-
-        public void SetParent(Transform parent) => SetParent(parent, true);
 
         /// <summary>
         /// With worldPositionStays the world position is kept, otherwise the local one. A child put

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's 2D physics: Rigidbody2D (gravity, forces), box colliders, landing on static colliders, trigger messages and LayerMask.
+// Stand-in for the Unity engine's 2D physics: Rigidbody2D (gravity, impulses), box colliders, landing on static colliders, trigger messages and LayerMask.
 using System;
 using System.Collections.Generic;
 
@@ -6,7 +6,6 @@ namespace UnityEngine
 {
     public enum ForceMode2D
     {
-        Force = 0,
         Impulse = 1
     }
 
@@ -27,27 +26,14 @@ namespace UnityEngine
     /// </summary>
     public class Rigidbody2D : Component
     {
-        [NonSerialized] internal Vector2 force;
-
         public Vector2 velocity { get; set; }
 
-        public float gravityScale { get; set; } = 1f;
-
-        public float mass { get; set; } = 1f;
-
         /// <summary>
-        /// Impulse changes the velocity at once; Force acts over the next physics step.
+        /// An impulse changes the velocity at once (the mass is 1).
         /// </summary>
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
+        public void AddForce(Vector2 force, ForceMode2D mode)
         {
-            if (mode == ForceMode2D.Impulse)
-            {
-                velocity += force / mass;
-            }
-            else
-            {
-                this.force += force;
-            }
+            velocity += force;
         }
     }
 
@@ -57,8 +43,6 @@ namespace UnityEngine
     public abstract class Collider2D : Behaviour
     {
         public bool isTrigger { get; set; }
-
-        public Vector2 offset { get; set; }
 
         public Rigidbody2D attachedRigidbody
         {
@@ -79,12 +63,12 @@ namespace UnityEngine
         internal abstract Vector2 Size { get; }
 
         /// <summary>
-        /// The world box: world position plus the scaled offset, size times the absolute scale.
+        /// The world box: around the world position, size times the absolute scale.
         /// </summary>
         internal void GetBox(out Vector2 min, out Vector2 max)
         {
             Vector3 scale = transform.lossyScale, p = transform.position;
-            var center = new Vector2(p.x + offset.x * scale.x, p.y + offset.y * scale.y);
+            var center = new Vector2(p.x, p.y);
             var half = new Vector2(Size.x * Math.Abs(scale.x) / 2f, Size.y * Math.Abs(scale.y) / 2f);
             min = center - half;
             max = center + half;
@@ -109,7 +93,7 @@ namespace UnityEngine
     {
         private const float Epsilon = 1e-4f;
 
-        public static Vector2 gravity = new Vector2(0f, -9.81f);
+        private static readonly Vector2 Gravity = new Vector2(0f, -9.81f);
 
         private static Dictionary<long, Collider2D[]> s_Touching = new Dictionary<long, Collider2D[]>();
 
@@ -184,8 +168,7 @@ namespace UnityEngine
 
         private static void Move(Rigidbody2D body, float dt, List<Collider2D> colliders, List<Rigidbody2D> owners)
         {
-            Vector2 v = body.velocity + (gravity * body.gravityScale + body.force / body.mass) * dt;
-            body.force = Vector2.zero;
+            Vector2 v = body.velocity + Gravity * dt;
 
             var own = new List<Collider2D>();
             var bottoms = new List<float>();

@@ -50,11 +50,6 @@ namespace UnityEngine
 
         public static void SetString(string key, string value) => Set(key, () => s_Store.strings[key] = value);
 
-        public static bool HasKey(string key) =>
-            s_Store.ints.ContainsKey(key) || s_Store.floats.ContainsKey(key) || s_Store.strings.ContainsKey(key);
-
-        public static void DeleteKey(string key) => Set(key, () => { });
-
         public static void DeleteAll()
         {
             s_Store = new Store();

@@ -3,15 +3,13 @@ namespace UnityEngine
 {
     /// <summary>
     /// A scene load in progress: progress rises 0.3 a frame up to 0.9; the frame after, the scene
-    /// is loaded, progress becomes 1 and isDone true.
+    /// is loaded and progress becomes 1.
     /// </summary>
     public class AsyncOperation : YieldInstruction
     {
         internal string sceneName;
 
         public float progress { get; internal set; }
-
-        public bool isDone { get; internal set; }
     }
 }
 

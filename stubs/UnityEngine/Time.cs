@@ -15,7 +15,10 @@ namespace UnityEngine
 
         public static float deltaTime { get; private set; }
 
-        public static float unscaledTime => (float)s_Unscaled;
+        /// <summary>
+        /// Seconds the host has run frames for, whatever the timeScale; the engine's is real time.
+        /// </summary>
+        public static float realtimeSinceStartup => (float)s_Unscaled;
 
         public static int frameCount { get; private set; }
 
@@ -61,13 +64,11 @@ namespace UnityEngine
         public static void InitState(int seed) => s_Random = new System.Random(seed);
 
         /// <summary>
-        /// min inclusive, max exclusive; a max at or below min gives min.
+        /// min inclusive, max exclusive; reversed bounds are swapped (from the smaller up to but not
+        /// including the larger), and equal bounds give that value.
         /// </summary>
         public static int Range(int minInclusive, int maxExclusive) =>
-            maxExclusive <= minInclusive ? minInclusive : s_Random.Next(minInclusive, maxExclusive);
-
-        public static float Range(float minInclusive, float maxInclusive) =>
-            minInclusive + (float)s_Random.NextDouble() * (maxInclusive - minInclusive);
+            s_Random.Next(Math.Min(minInclusive, maxExclusive), Math.Max(minInclusive, maxExclusive));
     }
 
     public static class Input
@@ -80,9 +81,8 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9
+        Alpha1 = 49, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6,
+        Keypad1 = 257, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6
     }
 
     /// <summary>

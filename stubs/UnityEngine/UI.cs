@@ -17,8 +17,6 @@ namespace UnityEngine.Events
     {
         [NonSerialized] internal readonly List<Delegate> calls = new List<Delegate>();
 
-        public void RemoveAllListeners() => calls.Clear();
-
         internal UnityEventBase Clone(Func<object, object> rebind)
         {
             var copy = (UnityEventBase)Activator.CreateInstance(GetType(), true);
@@ -36,8 +34,6 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction call) => calls.Add(call);
 
-        public void RemoveListener(UnityAction call) => calls.Remove(call);
-
         public void Invoke()
         {
             foreach (Delegate d in calls.ToArray())
@@ -51,8 +47,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => calls.Add(call);
-
-        public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
 
         public void Invoke(T0 arg0)
         {

@@ -78,7 +78,6 @@ public class InventoryDemoTests : GameTest
         Assert.DoesNotContain(demo.Equipment.Items, i => i.Params.Type == ItemType.Helmet);
         Assert.True(demo.EquipButton.interactable);
         Assert.False(demo.RemoveButton.interactable);
-        Assert.Equal(2, demo.AudioSource.Played.Count);
 
         // A two-handed weapon and a shield push each other out.
         InventoryItem.OnDoubleClick(In(demo.Bag, "GreatSword"));

@@ -74,19 +74,9 @@ public class InventoryTests : GameTest
         Assert.Null(Bag(2));
         Assert.DoesNotContain(UIItemDatabase.Instance.items, i => i.Name == "HawkHelm");
         Assert.Equal(new[] { "12", "3", "45" }, new[] { GameScenes.GoldText.text, GameScenes.SilverText.text, GameScenes.CopperText.text });
-    }
-
-    [Fact]
-    public void ASoldItemStaysSoldAfterARestart()
-    {
-        StartGame();
-        Cmd("new");
-        Cmd("drag armor bag1");
-        Cmd("bag 1");
-        Cmd("sell");
         NewProcess();
         StartGame();
-        Assert.DoesNotContain(UIItemDatabase.Instance.items, i => i.Name == "PeasantClothing");
+        Assert.DoesNotContain(UIItemDatabase.Instance.items, i => i.Name == "HawkHelm");
     }
 
     [Fact]

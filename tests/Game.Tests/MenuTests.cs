@@ -91,14 +91,6 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void AFirstStartKeepsItsThreeLives()
-    {
-        StartGame();
-        Wait(1.5f);
-        Assert.Equal(3, Hero.lives);
-    }
-
-    [Fact]
     public void MusicFollowsTheStateAndItsToggleIsSaved()
     {
         StartGame();

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using DuloGames.UI;
 using UnityEngine;
@@ -76,8 +77,10 @@ public class RuleTests : GameTest
     {
         CharacterData enemy = NewGameToFight();
         Assert.Equal(70, enemy.xp);
+        float maxHp = Hero.maxHp;
         Hero.AddXp(250);
         Assert.Equal(3, Hero.level);
+        Assert.Equal(maxHp + 2 * Hero.hpLevelMultiplier, Hero.maxHp);
         Assert.Equal(20, Hero.xp);
         Assert.Equal(130, Hero.xpForLevel);
         Assert.Equal("You leveled up!", GameScenes.LevelUpText.text);
@@ -87,30 +90,25 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void ALevelUpRaisesMaxHpAtOnce()
-    {
-        StartGame();
-        float maxHp = Hero.maxHp;
-        Hero.AddXp(110);
-        Assert.Equal(maxHp + Hero.hpLevelMultiplier, Hero.maxHp);
-    }
-
-    [Fact]
     public void LootStatsStayInTheirRangesAndBlockIsCappedAtFifty()
     {
         StartGame();
         UIItemInfo poor = new UIItemInfo(), epic = new UIItemInfo { Quality = UIItemQuality.Epic };
+        HashSet<int> speeds = new HashSet<int>();
         for (int i = 0; i < 300; i++)
         {
             // Damage: 5 + level, up to 1.5 times that (exclusive); each quality step adds 10 %.
             Assert.InRange(LootTable.GenerateStat(10, poor, 0), 15, 21);
             Assert.InRange(LootTable.GenerateStat(10, epic, 0), 21, 31);
             Assert.InRange(LootTable.GenerateStat(4000, poor, 3), 40, 49);
+            // Attack speed (in hundredths) falls with level and quality: its max, 0.8 times the
+            // min, is the lower bound, as the engine swaps reversed bounds.
+            speeds.Add(LootTable.GenerateStat(10, poor, 1));
+            Assert.InRange(LootTable.GenerateStat(10, epic, 1), 138, 172);
         }
         Assert.Equal(50, LootTable.GenerateStat(5000, poor, 3));
-        // Attack speed (in hundredths) falls with level and with quality.
-        Assert.Equal(242, LootTable.GenerateStat(10, poor, 1));
-        Assert.Equal(173, LootTable.GenerateStat(10, epic, 1));
+        Assert.InRange(speeds.Min(), 194, 200);
+        Assert.InRange(speeds.Max(), 236, 241);
         UIItemInfo armour = LootTable.GenerateNewItemOfType(4);
         Assert.Equal(UIEquipmentType.Armor, armour.EquipType);
         Assert.Contains(HeroEditor.Common.SpriteCollection.Instance.Armor, e => e.Name == armour.Name);

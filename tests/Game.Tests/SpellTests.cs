@@ -116,21 +116,10 @@ public class SpellTests : GameTest
         Assert.Equal("Blast", GameScenes.BarSlots[4].GetSpellInfo().Name);
         Assert.False(GameScenes.BarSlots[2].IsAssigned());
         Assert.Equal(10, Hero.gold);
+        Assert.Equal(2, GameScenes.BarSlots[4].GetSpellInfo().Rank);
     }
 
     [Fact]
-    public void ARankBoughtSurvivesARestart()
-    {
-        NewGame();
-        Hero.gold = 60;
-        Cmd("book");
-        Cmd("rankup 2");
-        NewProcess();
-        StartGame();
-        Assert.Equal(1, Locator.GetSpellLogic().GetSpellByName("Blast").Rank);
-    }
-
-        [Fact]
     public void SpellbookIsRebuiltFromTheDatabaseButKeepsItsRowsWithoutSpells()
     {
         NewGame();

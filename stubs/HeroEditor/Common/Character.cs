@@ -18,7 +18,7 @@ namespace Assets.HeroEditor.Common.CharacterScripts
         public Sprite WeaponTrail;
         public Sprite Shield;
         /// <summary>
-        /// Set directly; Initialize applies it.
+        /// Set directly by the game, not through an Equip call.
         /// </summary>
         public Sprite Cape;
 

@@ -15,12 +15,15 @@ namespace Assets.Scripts.util
             action();
         }
 
+        private static readonly long startedAt = DateTimeOffset.UtcNow.ToUnixTimeSeconds() - (long)Time.realtimeSinceStartup;
+
         /// <summary>
-        /// Wall-clock seconds since 1970 (UTC), so timers keep running while the game is closed.
+        /// Seconds since 1970 (UTC): the clock when the game started plus the engine's time since,
+        /// so timers keep running while the game is closed and follow the frames while it runs.
         /// </summary>
         public static int GetEpochTimeInSeconds()
         {
-            return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            return (int)(startedAt + (long)Time.realtimeSinceStartup);
         }
     }
 }
