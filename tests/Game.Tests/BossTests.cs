@@ -105,5 +105,13 @@ public class BossTests : GameTest
         Assert.Equal(0, boss.magicResistance);
         Wait(5);
         Assert.Equal(0, boss.armor);
+
+        // A Burn running out takes nothing from what ArmorChanger set.
+        boss.hp = 10000;
+        AddSpell("Burn");
+        Cmd("3");
+        Wait(6.1f);
+        Assert.Equal(0, boss.transform.Find("BuffGrid").childCount);
+        Assert.Equal(50, boss.armor + boss.magicResistance);
     }
 }

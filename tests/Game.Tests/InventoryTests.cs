@@ -45,6 +45,30 @@ public class InventoryTests : GameTest
     }
 
     [Fact]
+    public void EquippingAfterAMoveLeavesOneItemWornAndTheOtherInTheBag()
+    {
+        StartGame();
+        Cmd("new");
+        Loot(Item(UIEquipmentType.Weapon, "Axe", damage: 12, speed: 2));
+        Cmd("drag bag1 weapon");
+        Cmd("bag 1");
+        Cmd("equip");
+        Assert.Equal("FamilySword", Locator.GetInventory().GetCurrentItem((int)UIEquipmentType.Weapon).Name);
+        Assert.Equal(new[] { "Axe" }, UIItemDatabase.Instance.items.Where(i => i.Position == 1).Select(i => i.Name));
+        Assert.Equal("FamilySword", Look(Hero).Weapon.name);
+        Assert.Equal(1.6f, Hero.attack_speed);
+
+        Loot(Item(UIEquipmentType.Armor, "LeatherArmor", armor: 8));
+        Cmd("bag 2");
+        Cmd("equip");
+        Cmd("equip");
+        Assert.Equal("LeatherArmor", Worn(UIEquipmentType.Armor).Name);
+        Assert.Equal(-1, Worn(UIEquipmentType.Armor).Position);
+        Assert.Equal("PeasantClothing", Bag(2).Name);
+        Assert.Equal(8, Hero.armor);
+    }
+
+    [Fact]
     public void TooltipComparesEquipsSellsAndTheGoldShows()
     {
         StartGame();
@@ -77,6 +101,7 @@ public class InventoryTests : GameTest
         NewProcess();
         StartGame();
         Assert.DoesNotContain(UIItemDatabase.Instance.items, i => i.Name == "HawkHelm");
+        Assert.Equal(new[] { "12", "3", "45" }, new[] { GameScenes.GoldText.text, GameScenes.SilverText.text, GameScenes.CopperText.text });
     }
 
     [Fact]

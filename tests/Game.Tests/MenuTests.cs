@@ -91,6 +91,21 @@ public class MenuTests : GameTest
     }
 
     [Fact]
+    public void TheLifeTimerRunsWithTheGamesClock()
+    {
+        StartGame();
+        Hero.lives = 2;
+        LastLifeSecondsAgo(36000 - 20);
+        Wait(2);
+        string before = Locator.GetLifeLogic().timeLeftStringRepresentation;
+        Wait(10);
+        Assert.NotEqual(before, Locator.GetLifeLogic().timeLeftStringRepresentation);
+        Assert.Equal(2, Hero.lives);
+        Wait(10);
+        Assert.Equal(3, Hero.lives);
+    }
+
+    [Fact]
     public void MusicFollowsTheStateAndItsToggleIsSaved()
     {
         StartGame();

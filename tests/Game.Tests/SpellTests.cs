@@ -120,6 +120,22 @@ public class SpellTests : GameTest
     }
 
     [Fact]
+    public void ARankUpCastsAtTheNewRankAtOnce()
+    {
+        CharacterData enemy = NewGameToFight();
+        enemy.hp = 500;
+        Locator.GetSpellLogic().GetSpellByName("Blast").Rank = 9;
+        Hero.gold = 100000;
+        Cmd("book");
+        Cmd("rankup 2");
+        TakeCombatTexts();
+        Cmd("2");
+        Wait(0.6f);
+        // Rank 10 doubles Blast: 2 * 12 * (3.5 + intelligence / 100).
+        Assert.Contains("<color=#6666FF>" + System.Math.Round(24 * (3.5 + Hero.intelligence / 100)) + "</color>", TakeCombatTexts());
+    }
+
+    [Fact]
     public void SpellbookIsRebuiltFromTheDatabaseButKeepsItsRowsWithoutSpells()
     {
         NewGame();
