@@ -94,6 +94,7 @@ public class InventoryTests : GameTest
         Cmd("bag 2");
         Assert.Contains("Sells for 12g 3s 45c", Description);
         Cmd("sell");
+        Cmd("sell");
         Assert.Equal(12345, Hero.gold);
         Assert.Null(Bag(2));
         Assert.DoesNotContain(UIItemDatabase.Instance.items, i => i.Name == "HawkHelm");

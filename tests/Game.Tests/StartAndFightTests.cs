@@ -14,6 +14,7 @@ public class StartAndFightTests : GameTest
     public void LoadingFillsItsBarAndLoadsTheGame()
     {
         EngineHost.LoadScene("Loading");
+        Assert.StartsWith("[loading ", Cmd("new"));
         float shown = 0;
         for (int i = 0; i < 10 && GameScenes.GameLogic == null; i++)
         {
@@ -24,6 +25,18 @@ public class StartAndFightTests : GameTest
         Assert.NotNull(GameScenes.GameLogic);
         Assert.True(GameScenes.Menu.enabled);
         Assert.Null(GameObject.Find("Loading"));
+    }
+
+    [Fact]
+    public void TheStatusLineShowsOpenWindowsTextsGoldMusicBuffsAndTheOverlay()
+    {
+        NewGame();
+        AddSpell("Rage");
+        Cmd("3");
+        string status = Cmd("stats");
+        Assert.Contains("{CharacterStats open: hp " + System.Math.Round(Hero.hp) + " / " + Hero.maxHp + " stamina 0 strength " + Hero.strength + " ", status);
+        Assert.Contains("{gold/silver/copper: 0 0 0} {music Fight", status);
+        Assert.Contains(", button: Music: On} {hero buffs: Rage_128 15} {debug: FamilySword [-1] PeasantClothing [-1]}", status);
     }
 
     [Fact]
