@@ -15,8 +15,9 @@ using DemoInventory = Assets.InventoryAssets.Inventory.Scripts.Interface.Invento
 
 /// <summary>
 /// Plays the engine's part for the scenes: builds "Loading", "Game" and the inventory demo's
-/// "InventoryDemo" in code with the objects the scripts look up and the inspector wiring they expect. Art is blank placeholders. The objects of
-/// the last built Game scene stay reachable through the static fields, for the commands and tests.
+/// "InventoryDemo" in code with the objects the scripts look up and the inspector wiring they
+/// expect. Art is blank placeholders. The objects of the last built scenes stay reachable through
+/// the static fields, for the commands and tests.
 /// </summary>
 public static class GameScenes
 {

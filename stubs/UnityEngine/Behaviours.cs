@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine's Behaviour, MonoBehaviour (invokes, coroutines), yield instructions, ScriptableObject and the inspector attributes.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -16,8 +15,9 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// A script. Its messages (Awake, Start, Update, OnTrigger*2D) are found by name, private ones included. Invokes keep running while the
-    /// object is inactive, coroutines stop when it is deactivated; both end when it is destroyed.
+    /// A script. Its messages (Awake, Start, Update, OnTrigger*2D) are found by name, private ones
+    /// included. Invokes keep running while the object is inactive, coroutines stop when it is
+    /// deactivated; both end when it is destroyed.
     /// </summary>
     public class MonoBehaviour : Behaviour
     {

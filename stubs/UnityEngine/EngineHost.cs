@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine's player loop, stand-in only: the host entry (scenes, frames, keys, prefabs) and the message, invoke, coroutine and destroy machinery behind it.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
