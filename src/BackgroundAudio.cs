@@ -78,6 +78,8 @@ public class BackgroundAudio : MonoBehaviour
         Debug.Log("Start playing background music");
         Locator.GetUIHandler().bgmOn = true;
 
+        // A chain still pending from before a stop is cancelled, so only one chain runs.
+        CancelInvoke("PlayRandomBackgroundMusic");
         PlayRandomBackgroundMusic();
     }
 

@@ -271,9 +271,8 @@ public class CharacterData : MonoBehaviour
                 source.GetComponent<CharacterData>().TakeDamage(thornsDamage, false, 8, 0, this.gameObject);
             }
 
-            // The bounds are passed straight to GetRandomInt; with blockChance 0 a roll of 0 still
-            // counts as a block.
-            if (CalculationUtil.GetRandomInt(0, 100) <= blockChance)
+            // A roll of 0 to 99 under blockChance blocks, so 10 blocks one hit in ten and 0 none.
+            if (CalculationUtil.GetRandomInt(0, 100) < blockChance)
             {
                 CreateScrollingCombatText("Blocked");
                 return 0f;
@@ -358,7 +357,7 @@ public class CharacterData : MonoBehaviour
 
     /// <summary>
     /// Only the first type 5 buff absorbs damage; its value is the remaining shield pool. A shield
-    /// that is spent leaves the UI but stays in the buff list with its old value.
+    /// that is spent leaves this character's grid, which also takes it off the buff list.
     /// </summary>
     private float GetDamageAfterShield(float damageAfterArmor)
     {
@@ -375,7 +374,7 @@ public class CharacterData : MonoBehaviour
                 else
                 {
                     Debug.Log("Shield could not block any more damage, removing buff");
-                    Locator.GetPlayerBuffUI().RemoveBuffFromUI(buff);
+                    GetComponent<BuffUI>().RemoveBuffFromUI(buff);
                     return damageAfterArmor - buff.value;
                 }
             }

@@ -11,7 +11,7 @@ public class CharacterMovement : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Landing is detected once the ground check reports contact after a jump began.
+        // Landing is detected once the ground check reports contact again after a jump began.
         if (isJumping && IsGrounded())
         {
             isJumping = false;
@@ -53,6 +53,8 @@ public class CharacterMovement : MonoBehaviour
         if (IsGrounded() && GetComponent<CharacterData>().IsAlive())
         {
             isJumping = true;
+            // Contact is reported anew only once the body has left the ground and come back.
+            transform.Find("GroundCheck").GetComponent<GroundCheck>().isGrounded = false;
             GetComponent<CharacterAnimation>().JumpAnimation();
             gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(0f, jumpForce), ForceMode2D.Impulse);
         }

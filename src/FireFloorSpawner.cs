@@ -20,8 +20,7 @@ public class FireFloorSpawner : MonoBehaviour
 
     public void Start()
     {
-        // Repeats until this component is disabled or destroyed; each spawn still checks that the
-        // player is alive.
+        // Repeats until the boss dies; each spawn still checks that the player is alive.
         InvokeRepeating("SpawnFireFloor", firstTime, timeBetween);
         self = gameObject.GetComponent<CharacterData>();
         Locator.GetUIHandler().SetUpBossUI(1);
@@ -34,6 +33,7 @@ public class FireFloorSpawner : MonoBehaviour
             // Only the most recently spawned floor is tracked, so earlier floors remain until
             // their own ttl ends.
             Destroy(fireFloorObject);
+            CancelInvoke("SpawnFireFloor");
         }
     }
 

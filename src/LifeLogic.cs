@@ -23,7 +23,10 @@ public class LifeLogic : MonoBehaviour
             // Covers time the app was closed: 80000 s elapsed at 36000 each gives 2 lives.
             int amountofTimesWeCanGiveLifeToPlayer = (int) (DeviceUtil.GetEpochTimeInSeconds() - GetLastTimeLifeWasAdded()) / timeForNewLife;
             Debug.Log("User will be given " + amountofTimesWeCanGiveLifeToPlayer + " lives.");
+            int lastTime = GetLastTimeLifeWasAdded();
             GiveLife(amountofTimesWeCanGiveLifeToPlayer);
+            // The part of an interval run since the last whole one counts toward the next life.
+            SetLastTimeLifeWasAdded(lastTime + amountofTimesWeCanGiveLifeToPlayer * timeForNewLife);
 
             Debug.Log("Enough time has passed, extra life is given! User now has " + Locator.GetPlayerCharacterData().lives + " lives");
         }
@@ -31,10 +34,9 @@ public class LifeLogic : MonoBehaviour
 
     private string getStringRepresentationFromSeconds()
     {
-        // Shows only minutes and seconds, so a wait of an hour or more loses the hours.
         System.TimeSpan t = System.TimeSpan.FromSeconds(GetLastTimeLifeWasAdded() + timeForNewLife - DeviceUtil.GetEpochTimeInSeconds());
 
-        return t.Minutes.ToString("D2") + ":" + t.Seconds.ToString("D2");
+        return ((int)t.TotalHours).ToString("D2") + ":" + t.Minutes.ToString("D2") + ":" + t.Seconds.ToString("D2");
     }
 
     public bool TakeLife()
@@ -70,8 +72,8 @@ public class LifeLogic : MonoBehaviour
             Locator.GetPlayerCharacterData().Save(true);
         }
 
-        // The timer restarts even when already at the cap, so no time is banked while lives are
-        // full.
+        // The timer restarts even when already at the cap, so no whole interval is banked while
+        // lives are full; LiveTimeTick then keeps the part of an interval already run.
         SetLastTimeLifeWasAdded(DeviceUtil.GetEpochTimeInSeconds());
 
         Debug.Log("We save the last time user got life to: " + DeviceUtil.GetEpochTimeInSeconds());

@@ -12,18 +12,18 @@ class NPC : MonoBehaviour
     // Start is called before the first frame update
     public void Start()
     {
-        // The flag is written when the dialog is scheduled, so leaving before the delay ends still
-        // marks it shown. onlyShowFirstTime is not consulted.
-        if (PlayerPrefs.GetInt(DIALOG_SHOWN + DIALOG_ID, 0) == 0)
+        // The flag is written when the dialog shows, so leaving before the delay ends shows it on
+        // the next visit; without onlyShowFirstTime it shows on every visit.
+        if (!onlyShowFirstTime || PlayerPrefs.GetInt(DIALOG_SHOWN + DIALOG_ID, 0) == 0)
         {
             Invoke("ShowDialog", timeBeforeDialogShows);
-            PlayerPrefs.SetInt(DIALOG_SHOWN + DIALOG_ID, 1);
         }
     }
 
     public void ShowDialog()
     {
         dialog.SetActive(true);
+        PlayerPrefs.SetInt(DIALOG_SHOWN + DIALOG_ID, 1);
         conversation.ShowNextMessage();
     }
 }

@@ -96,10 +96,10 @@ public class SpellLogic : MonoBehaviour
                 if (tolltipObject != null)
                 {
                     Image hotKeyImage = tolltipObject.gameObject.GetComponentInChildren<Image>();
-                    // Only slots that have a "Hotkey" child are touched; the marker image is shown
-                    // and the text hidden.
+                    // Only slots that have a "Hotkey" child are touched; the marker image and the
+                    // text are hidden.
                     hotkeyText.text = "";
-                    hotKeyImage.enabled = true;
+                    hotKeyImage.enabled = false;
                     hotkeyText.enabled = false;
                 }
             }

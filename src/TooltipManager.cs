@@ -118,6 +118,7 @@ public class TooltipManager : MonoBehaviour
         AddStat1(currentItem, equippedItem, 4); //Stamina
         AddStat1(currentItem, equippedItem, 5); // Strength
         AddStat1(currentItem, equippedItem, 6); // Intelligence
+        AddStat1(currentItem, equippedItem, 7); // Agility
         AddStat1(currentItem, equippedItem, 10); // Life Steal
         AddStat1(currentItem, equippedItem, 11); // Thorns
         AddStat1(currentItem, equippedItem, 9); // Melee damage

@@ -43,6 +43,14 @@ public class BossTests : GameTest
     {
         CharacterData boss = BossFight(0);
         Assert.True(GameScenes.JumpButton.gameObject.activeSelf);
+        // A jump while paused leaves the ground once the game goes on, and lands after that.
+        System.Collections.Generic.List<string> triggers = Hero.GetComponent<Animator>().Triggers;
+        Cmd("pause");
+        Cmd("jump");
+        Wait(0.5f);
+        Assert.Equal("Jump", triggers.Last());
+        Cmd("pause");
+        Assert.True(WaitUntil(() => triggers.Skip(triggers.LastIndexOf("Jump")).Contains("Landed"), 2));
         FireFloor floor = null;
         Assert.True(WaitUntil(() => (floor = GameObject.Find("FireFloor(Clone)")?.GetComponent<FireFloor>()) != null, 6));
         float hp = Hero.hp;

@@ -75,12 +75,14 @@ public class InventoryTests : GameTest
         Cmd("new");
         UIItemInfo leather = Item(UIEquipmentType.Armor, "LeatherArmor", armor: 8);
         leather.Stamina = 3;
+        leather.Agility = 2;
         Loot(leather);
         Cmd("bag 1");
         Assert.True(GameScenes.ItemWindow.IsOpen);
         Assert.Equal("<color=#9d9d9d>Leather Armor</color>", GameScenes.ItemWindow.transform.Find("Title").GetComponent<Text>().text);
         Assert.Contains("<color=#d9d7d7>8</color> Armor<color=#009e47> (+3)</color>", Description);
         Assert.Contains("<color=#d9d7d7>3</color> Stamina<color=#009e47> (+3)</color>", Description);
+        Assert.Contains("<color=#d9d7d7>2</color> Agility<color=#009e47> (+2)</color>", Description);
 
         Cmd("equip");
         Assert.Equal("LeatherArmor", Worn(UIEquipmentType.Armor).Name);

@@ -28,9 +28,9 @@ public class MenuTests : GameTest
         Assert.False(Hero.IsAlive());
         LastLifeSecondsAgo(36010);
         Wait(2);
-        // FAULT LifeLogic: the time left drops the hours (9:59:59 shows as "59:59"), and the tick
-        // that grows a life shows the old, negative time ("00:-10") for a second.
-        Assert.Matches(@"^You have 4 lives left\nNew life in \d\d:\d\d\nDo you want to try again \? $",
+        // FAULT LifeLogic: the tick that grows a life shows the old, negative time ("00:00:-10")
+        // for a second.
+        Assert.Matches(@"^You have 4 lives left\nNew life in 09:59:\d\d\nDo you want to try again \? $",
             GameScenes.RetryWindow.transform.Find("Text").GetComponent<Text>().text);
         Assert.True(GameScenes.RetryButton.interactable);
         Hero.lives = 0;
@@ -73,11 +73,11 @@ public class MenuTests : GameTest
     }
 
     [Theory]
-    [InlineData(3, 80000, 5, true)]
-    [InlineData(9, 80000, 10, true)]
-    [InlineData(10, 40000, 10, true)]
-    [InlineData(3, 35000, 3, false)]
-    public void LivesGrowBackOnePerTenHoursUpToTen(int lives, int secondsAgo, int expected, bool timerRestarted)
+    [InlineData(3, 80000, 5)]
+    [InlineData(9, 80000, 10)]
+    [InlineData(10, 40000, 10)]
+    [InlineData(3, 35000, 3)]
+    public void LivesGrowBackOnePerTenHoursUpToTen(int lives, int secondsAgo, int expected)
     {
         StartGame();
         Hero.lives = lives;
@@ -86,7 +86,8 @@ public class MenuTests : GameTest
         Wait(1);
         Assert.Equal(expected, Hero.lives);
         Assert.Equal(expected, PlayerPrefs.GetInt("SaveSlot_1_lives"));
-        int last = Assets.Scripts.util.DeviceUtil.GetEpochTimeInSeconds() - (timerRestarted ? 0 : secondsAgo);
+        // The timer moves on by whole ten hours, keeping the part of one already run.
+        int last = Assets.Scripts.util.DeviceUtil.GetEpochTimeInSeconds() - secondsAgo % 36000;
         Assert.InRange(PlayerPrefs.GetInt("SaveSlot_1_last_time_life_added"), last - 2, last + 2);
     }
 
@@ -114,6 +115,14 @@ public class MenuTests : GameTest
         Assert.Equal("Town", Music().clip.name);
         Assert.True(Music().isPlaying);
         Assert.Equal("Music: On", Label());
+        // Off and on again mid-track: the track plays out, with no switch left from the first one.
+        System.Reflection.FieldInfo started = typeof(AudioSource).GetField("m_Started", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        Wait(30);
+        Cmd("music");
+        Cmd("music");
+        object start = started.GetValue(Music());
+        Wait(40);
+        Assert.Equal(start, started.GetValue(Music()));
         Cmd("music");
         Assert.False(Music().isPlaying);
         Assert.Equal("Music: Off", Label());

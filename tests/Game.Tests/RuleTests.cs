@@ -29,7 +29,7 @@ public class RuleTests : GameTest
         Hero.hp = 50;
         Hero.armor = armor;
         Hero.magicResistance = mr;
-        // -1: no roll blocks (0 would still block a roll of 0).
+        // -1: no roll blocks.
         Hero.blockChance = block;
         Assert.Equal(taken, Hero.TakeDamage(damage, false, type, penetration, Hero.gameObject), 3);
         Assert.Equal(System.Math.Max(0, 50 - taken), System.Math.Max(0, Hero.hp), 3);
